@@ -1,0 +1,7 @@
+namespace Rennetor.ComAddIn.AddIn
+{
+    public enum LogLevel
+    {
+        DEBUG
+    }
+}

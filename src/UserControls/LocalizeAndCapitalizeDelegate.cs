@@ -1,0 +1,4 @@
+namespace Rennetor.ComAddIn.AddIn.UserControls
+{
+    public delegate string LocalizeAndCapitalizeDelegate(string input);
+}
