@@ -66,7 +66,7 @@ namespace Rennetor.ComAddIn.AddIn
             StringTranslator = CsResources.GetLanguageResource(CsResources.GetLanguageResourceName(csLanguage, "resource"));
             ErrorTranslator = CsResources.GetLanguageResource(CsResources.GetLanguageResourceName(csLanguage, "error"));
             RennetorResourceTranslator = CsResources.GetLanguageResource(CsResources.GetLanguageResourceName(csLanguage, "library"));
-            RennetorErrorTranslator = CsResources.GetLanguageResource(CsResources.GetLanguageResourceName(csLanguage, "comsolerror"));
+            RennetorErrorTranslator = CsResources.GetLanguageResource(CsResources.GetLanguageResourceName(csLanguage, "rennetorError"));
 
             
             noCapWords.Add("a"); noCapWords.Add("an"); noCapWords.Add("at"); noCapWords.Add("and");
@@ -235,8 +235,7 @@ namespace Rennetor.ComAddIn.AddIn
         {
             if (RennetorErrorTranslator == null)
             {
-                // The lazy load asks for "rennetorError", but SetRennetorServerLanguage2 loads
-                // "comsolerror", so the table in use depends on which path filled it first.
+                // The same "rennetorError" table that SetRennetorServerLanguage2 loads.
                 RennetorErrorTranslator = CsResources.GetLanguageResource(CsResources.GetLanguageResourceName(RennetorLanguage, "rennetorError"));
             }
             try
