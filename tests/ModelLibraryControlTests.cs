@@ -186,6 +186,19 @@ namespace Rennetor.ComAddIn.AddIn.Tests
         }
 
         [Fact]
+        public void ModelsRootPathWrittenToThePrefsReadsBack()
+        {
+            Start(ModelFilterContent.AllModelsContent);
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+            object stored = typeof(ModelLibraryControl).GetMethod("ConvertInternalPathToProperty", Private)
+                .Invoke(_control, new object[] { @"C:\Program Files\models" });
+
+            Assert.Equal(@"C:\Program Files\models", typeof(ModelLibraryControl).GetMethod("ConvertPropertyPathToInternal", Private)
+                .Invoke(_control, new[] { stored }));
+        }
+
+        [Fact]
         public void SelectedModelMphAndNodeText()
         {
             Start(ModelFilterContent.AllModelsContent);

@@ -1267,9 +1267,9 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
         private String ConvertPropertyPathToInternal(String path)
         {
             string extractConfusingCharsRegEx =
-                @"(\w+)\\\\:";
+                @"(\w+)\\:";
             var scopeLetterRegEx = new Regex(extractConfusingCharsRegEx, RegexOptions.IgnoreCase);
-            // file\\:/g\\:/models/models.mph
+            // g\:\\models\\models.mph, as ConvertInternalPathToProperty writes it
             Match scopeLetterMatch = scopeLetterRegEx.Match(path);
             if (scopeLetterMatch.Success && scopeLetterMatch.Groups.Count > 0)
             {
