@@ -1171,7 +1171,8 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                             {
                                 using (var ms = new MemoryStream(ZipFile.GetZipFileEntry(fileEntry)))
                                 {
-                                    Image image = Image.FromStream(ms);
+                                    // A copy, so the image does not need the stream once it is disposed.
+                                    Image image = new Bitmap(Image.FromStream(ms));
                                     modelPictureBox.Image = image;
                                 }
                             }

@@ -158,9 +158,9 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                         Stream imagePngFile;
                         using (imagePngFile = new MemoryStream(ZipFile.GetZipFileEntry(to)))
                         {
-                            // The image is built while its stream is open and the stream is then
-                            // disposed, so drawing the image later may fail for some formats.
-                            var imagePng = Image.FromStream(imagePngFile);
+                            // The image is copied while its stream is open, so the copy does not
+                            // need the stream once it is disposed.
+                            var imagePng = new Bitmap(Image.FromStream(imagePngFile));
                             this.ModelImagePng = imagePng;
                         }
                     }
