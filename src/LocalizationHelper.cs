@@ -295,10 +295,9 @@ namespace Rennetor.ComAddIn.AddIn
             try
             {
 
-                // The lookbehind splits after every space or every character from '-' through '/',
-                // which is the range '-', '.' and '/'. The delimiter stays at the end of each
-                // piece, so joining the pieces restores the original text.
-                String[] words = Regex.Split(Localize(input), "(?<=[ -/])");
+                // The lookbehind splits after every space, '-', '.' and '/'. The delimiter stays at
+                // the end of each piece, so joining the pieces restores the original text.
+                String[] words = Regex.Split(Localize(input), @"(?<=[ \-./])");
                 String word = null;
                 for (int i = 0; i < words.Length; i++)
                 {

@@ -34,6 +34,7 @@ namespace Rennetor.ComAddIn.AddIn.Tests
 
             Assert.Equal("Open Model and PDF", LocalizationHelper.LocalizeAndCapitalize("Open_model_and_PDF"));
             Assert.Equal("Save the, Model to a File.", LocalizationHelper.LocalizeAndCapitalize("save the, model to a file."));
+            Assert.Equal("Open the Model's File", LocalizationHelper.LocalizeAndCapitalize("open the model's file"));
             Assert.Equal("Model", LocalizationHelper.LocalizeAndCapitalizeRennetorResource("model"));
             Assert.Equal("Save The Model To A File", LocalizationHelper.LocalizeAndCapitalizeAll("save the model to a file"));
         }
