@@ -47,9 +47,8 @@ namespace Rennetor.ComAddIn.AddIn
 
         /// <summary>
         /// Walks upward from the assembly's folder to the first ancestor holding both a "plugins"
-        /// and a "lib" subfolder. The flags are never reset between levels, so the two folders may
-        /// be found at different levels and the stop point is the level where the second one turns
-        /// up.
+        /// and a "lib" subfolder. The flags are reset at each level, so both must be found at the
+        /// same level.
         /// </summary>
         private static void SetPaths()
         {
@@ -68,6 +67,8 @@ namespace Rennetor.ComAddIn.AddIn
                     
                     while (!dirFound)
                     {
+                        pluginFolderFound = false;
+                        libFolderFound = false;
                         foreach (DirectoryInfo di in dir.GetDirectories())
                         {
                             if (di.Name.CompareTo("plugins") == 0)

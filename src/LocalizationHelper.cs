@@ -42,10 +42,13 @@ namespace Rennetor.ComAddIn.AddIn
         {
             String csLanguage = CurrentCADLanguageInCSFormat(CADLanguage);
             // Sets a process environment variable whose name begins with "-D", and loads only the
-            // resource and error tables.
+            // resource and error tables. The library and Rennetor error tables are cleared, so that
+            // they load lazily in the new language.
             Environment.SetEnvironmentVariable("-Dcs.locale", csLanguage);
             StringTranslator = CsResources.GetLanguageResource(CsResources.GetLanguageResourceName(csLanguage, "resource"));
             ErrorTranslator = CsResources.GetLanguageResource(CsResources.GetLanguageResourceName(csLanguage, "error"));
+            RennetorResourceTranslator = null;
+            RennetorErrorTranslator = null;
                                     
             // Each call appends the words again, so repeated language changes leave duplicates.
             // Contains still gives the same result.
