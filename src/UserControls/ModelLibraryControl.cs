@@ -1267,32 +1267,32 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
         /// </summary>
         private String ConvertPropertyPathToInternal(String path)
         {
-            string extractConfusingCharsRegEx =
+            string scopeLetterPattern =
                 @"(\w+)\\:";
-            var scopeLetterRegEx = new Regex(extractConfusingCharsRegEx, RegexOptions.IgnoreCase);
+            var scopeLetterRegEx = new Regex(scopeLetterPattern, RegexOptions.IgnoreCase);
             // g\:\\models\\models.mph, as ConvertInternalPathToProperty writes it
             Match scopeLetterMatch = scopeLetterRegEx.Match(path);
             if (scopeLetterMatch.Success && scopeLetterMatch.Groups.Count > 0)
             {
                 // First Capture
                 string scopeLetter = scopeLetterMatch.Groups[1].Captures[0].Value;
-                string[] local7ScopeSplit =
+                string[] pathParts =
                     path.Replace(scopeLetter + @"\\\\:", scopeLetter + @":").Split(new string[] { @"\" },
                                                                                    StringSplitOptions.
                                                                                        RemoveEmptyEntries);
-                var local7CorrectlyDecipheredPath = new StringBuilder();
+                var internalPath = new StringBuilder();
                 bool first = true;
-                foreach (string localScopePath in local7ScopeSplit)
+                foreach (string pathPart in pathParts)
                 {
-                    local7CorrectlyDecipheredPath.Append(localScopePath);
+                    internalPath.Append(pathPart);
                     if (first)
                     {
                         first = false;
                         continue;
                     }
-                    local7CorrectlyDecipheredPath.Append(@"\");
+                    internalPath.Append(@"\");
                 }
-                return local7CorrectlyDecipheredPath.ToString().TrimEnd('\\');
+                return internalPath.ToString().TrimEnd('\\');
             }
             // Anything not in the escaped form is parsed as a URI. A relative path throws
             // UriFormatException to the caller.
@@ -1306,9 +1306,9 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
         /// </summary>
         private String ConvertInternalPathToProperty(String path)
         {
-            string extractConfusingCharsRegEx =
+            string scopeLetterPattern =
                 @"(\w+):";
-            var scopeLetterRegEx = new Regex(extractConfusingCharsRegEx, RegexOptions.IgnoreCase);
+            var scopeLetterRegEx = new Regex(scopeLetterPattern, RegexOptions.IgnoreCase);
             // first replace to double backslash g:\models\models.mph
             // file\\:/g\\:/models/models.mph
             Match scopeLetterMatch = scopeLetterRegEx.Match(path);
@@ -1518,9 +1518,9 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                     var userDir = new Uri(dir.FullName);
 
                     // From file:///d:/models to file:///d\\:/models
-                    var extractConfusingCharsRegEx =
+                    var scopeLetterPattern =
                         @"file:///(\w+):/";
-                    var scopeLetterRegEx = new Regex(extractConfusingCharsRegEx, RegexOptions.IgnoreCase);
+                    var scopeLetterRegEx = new Regex(scopeLetterPattern, RegexOptions.IgnoreCase);
                     Match scopeLetterMatch = scopeLetterRegEx.Match(userDir.ToString());
                     // Retrieve the local drive letter 
                     string userDirStr = userDir.ToString();
