@@ -1376,7 +1376,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                     }
                     var dlg = new FolderBrowserDialog();
                     dlg.Description = Localize("Set_model_library_root");
-                    int modelLibraryToExcludeIndex = -1;
+                    int modelLibraryToReplaceIndex = -1;
                     // Preselects the currently saved root for this CsRoot in the dialog, if there
                     // is one.
                     if (modelLibraryValueIndex != -1 && modelLibraryKeyIndex != -1)
@@ -1404,7 +1404,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                                         dlg.SelectedPath = modelLibPath;
                                         // Remembers which slot to overwrite. The loop does not
                                         // stop, so the last match wins.
-                                        modelLibraryToExcludeIndex = i;
+                                        modelLibraryToReplaceIndex = i;
                                     }
                                 }
                             }
@@ -1429,13 +1429,13 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                         // There are three cases: overwrite this CsRoot's slot, append a new
                         // value/key pair to the existing lines, or add both lines when no values
                         // line exists.
-                        if (modelLibraryToExcludeIndex != -1)
+                        if (modelLibraryToReplaceIndex != -1)
                         {
                             string[] libraryPrefsArray = modelLibraryValues.Split(new[] { ',' },
                                 StringSplitOptions.RemoveEmptyEntries);
                             // Only the value changes. The key at this index already equals this
                             // CsRoot.
-                            libraryPrefsArray[modelLibraryToExcludeIndex] = ConvertInternalPathToProperty(modelsPath);
+                            libraryPrefsArray[modelLibraryToReplaceIndex] = ConvertInternalPathToProperty(modelsPath);
                             var modLibBuilder = new StringBuilder();
                             foreach (string libraryPrefsValue in libraryPrefsArray)
                             {

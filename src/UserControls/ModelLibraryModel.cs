@@ -16,7 +16,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
         private String _description = null;
         private String _modelsParentProductName = null;
         private String _modelPdfName = null;
-        private FileInfo _modelPdfPluginFileInfo = null;
+        private FileInfo _modelPdfFileInfo = null;
         private readonly DirectoryInfo _modelLibraryRoot = null;
         private DirectoryInfo _modelsDocRoot = null;
 
@@ -58,11 +58,11 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
             get
             {
                 if (!_isResourcesResolved) ResolveResources();
-                return _modelPdfPluginFileInfo;
+                return _modelPdfFileInfo;
             }
             set
             {
-                _modelPdfPluginFileInfo = value;
+                _modelPdfFileInfo = value;
             }
         }
 
@@ -104,12 +104,12 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                 _isResourcesResolved = true;
                 List<ZipFile.CompressedFileEntry> resources = ZipFile.ReadZipCompressedFile(MphFileInfo);
 
-                foreach (ZipFile.CompressedFileEntry to in resources)
+                foreach (ZipFile.CompressedFileEntry entry in resources)
                 {
-                    if (to.FileName.CompareTo("model.xml") == 0)
+                    if (entry.FileName.CompareTo("model.xml") == 0)
                     {
                         Stream model;
-                        using (model = new MemoryStream(ZipFile.GetZipFileEntry(to)))
+                        using (model = new MemoryStream(ZipFile.GetZipFileEntry(entry)))
                         {
                             XmlDocument xmlDoc = new XmlDocument();
                             xmlDoc.Load(model);
@@ -153,10 +153,10 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
 
                     // Matching is exact and case-sensitive on the entry name, so entries in
                     // subfolders or with other casing are ignored.
-                    if (to.FileName.CompareTo("modelimage.png") == 0)
+                    if (entry.FileName.CompareTo("modelimage.png") == 0)
                     {
                         Stream imagePngFile;
-                        using (imagePngFile = new MemoryStream(ZipFile.GetZipFileEntry(to)))
+                        using (imagePngFile = new MemoryStream(ZipFile.GetZipFileEntry(entry)))
                         {
                             // The image is copied while its stream is open, so the copy does not
                             // need the stream once it is disposed.
