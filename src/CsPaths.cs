@@ -80,7 +80,7 @@ namespace Rennetor.ComAddIn.AddIn
                                 libFolderFound = true;
                             }
                         }
-                        if (pluginFolderFound && libFolderFound != false)
+                        if (pluginFolderFound && libFolderFound)
                         {
                             dirFound = true;
                         }

@@ -890,7 +890,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                             {
                                 if (subFolderNode.Attributes.GetNamedItem(@"name").Value.CompareTo(d.Name) == 0)
                                 {
-                                    var subNode = node.Nodes[d.FullName] as TreeNode;
+                                    var subNode = node.Nodes[d.FullName];
                                     AddFilteredModelFolder(d, subNode, subFolderNode);
                                     break;
                                 }
@@ -1172,8 +1172,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                                 using (var ms = new MemoryStream(ZipFile.GetZipFileEntry(fileEntry)))
                                 {
                                     // A copy, so the image does not need the stream once it is disposed.
-                                    Image image = new Bitmap(Image.FromStream(ms));
-                                    modelPictureBox.Image = image;
+                                    modelPictureBox.Image = new Bitmap(Image.FromStream(ms));
                                 }
                             }
                         }

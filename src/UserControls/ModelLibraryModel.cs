@@ -108,8 +108,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                 {
                     if (entry.FileName.CompareTo("model.xml") == 0)
                     {
-                        Stream model;
-                        using (model = new MemoryStream(ZipFile.GetZipFileEntry(entry)))
+                        using (Stream model = new MemoryStream(ZipFile.GetZipFileEntry(entry)))
                         {
                             XmlDocument xmlDoc = new XmlDocument();
                             xmlDoc.Load(model);
@@ -155,13 +154,11 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                     // subfolders or with other casing are ignored.
                     if (entry.FileName.CompareTo("modelimage.png") == 0)
                     {
-                        Stream imagePngFile;
-                        using (imagePngFile = new MemoryStream(ZipFile.GetZipFileEntry(entry)))
+                        using (Stream imagePngFile = new MemoryStream(ZipFile.GetZipFileEntry(entry)))
                         {
                             // The image is copied while its stream is open, so the copy does not
                             // need the stream once it is disposed.
-                            var imagePng = new Bitmap(Image.FromStream(imagePngFile));
-                            this.ModelImagePng = imagePng;
+                            this.ModelImagePng = new Bitmap(Image.FromStream(imagePngFile));
                         }
                     }
                 }
@@ -178,7 +175,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
                     {
                         ModelPdfFileInfo = new FileInfo(
                             Path.Combine(_modelsDocRoot.FullName, "help\\wtpwebapps\\ROOT\\doc\\" +
-                            "com.rennetor.help.models.". ToString() + ModelsParentProductName + "." + ModelName + "\\" + ModelPdfName));
+                            "com.rennetor.help.models." + ModelsParentProductName + "." + ModelName + "\\" + ModelPdfName));
                     }
                 }
 
