@@ -537,8 +537,6 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
 
         private bool CheckIfAnyModelsExist(DirectoryInfo directoryInfo)
         {
-            // Never set to true, so falling through always returns false.
-            bool modelsExist = false;
             try
             {
                 // Depth-first: subfolders are searched before this folder's own files, and the
@@ -563,7 +561,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
             catch (Exception exception)
             {
             }
-            return modelsExist;
+            return false;
         }
 
         /// <summary>
@@ -572,7 +570,6 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
         /// </summary>
         private bool CheckIfAnyFilteredModelsExist(XmlNode xmlFolderNode, DirectoryInfo directoryInfo)
         {
-            bool modelsExist = false;
             try
             {
                 // Mirrors the XML and the disk together. A folder only counts when an XML folder
@@ -616,7 +613,7 @@ namespace Rennetor.ComAddIn.AddIn.UserControls
             catch (Exception exception)
             {
             }
-            return modelsExist;
+            return false;
         }
 
         /// <summary>
